@@ -29,8 +29,9 @@ public class DrivingTests : EngineTest {
         Assert.Equal(30, front.rightWheel.steerAngle);
         Assert.Equal(0, back.leftWheel.steerAngle);
         Assert.Equal(1000, back.rightWheel.brakeTorque);
-        Assert.Equal(30, car.visualWheels[1].transform.eulerAngles.y, 3);
-        Assert.Equal(0, car.visualWheels[3].transform.eulerAngles.y, 3);
+        for (int i = 0; i < 4; i++) {
+            Assert.Equal(i < 2 ? 30 : 0, car.visualWheels[i].transform.eulerAngles.y, 3);
+        }
 
         Run(0.35f);
         Assert.True(car.isMotorRunning);
