@@ -13,7 +13,7 @@ namespace UnityEngine {
         internal static float deltaTime;
         internal static double time;
 
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
 
         // One frame: Start where due, FixedUpdate, Update for every active script, then due coroutines,
         // then what was destroyed is removed.

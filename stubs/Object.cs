@@ -41,7 +41,6 @@ namespace UnityEngine {
 
         public Transform transform { get; }
         public string tag { get; set; } = "Untagged";
-        public GameObject gameObject => this;
 
         public GameObject(string name) {
             this.name = name;

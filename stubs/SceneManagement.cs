@@ -6,7 +6,7 @@ using System.Linq;
 using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene {
         internal Scene(string path) {
