@@ -59,9 +59,11 @@ namespace UnityEngine {
             EventSystem.current = null;
         }
 
+        // Destroyed objects leave the list at once, so every object in it is alive.
+        internal static IEnumerable<GameObject> activeObjects => objects.Where(o => o.activeInHierarchy);
+
         private static MonoBehaviour[] ActiveScripts() {
-            return objects.Where(o => o.alive && o.activeInHierarchy)
-                .SelectMany(o => o.GetComponents<MonoBehaviour>())
+            return activeObjects.SelectMany(o => o.GetComponents<MonoBehaviour>())
                 .Where(s => s.enabled).ToArray();
         }
     }

@@ -75,10 +75,8 @@ namespace UnityEngine {
             return found.ToArray();
         }
 
-        internal IEnumerable<Component> allComponents => components;
-
         public static GameObject Find(string name) {
-            return EngineLoop.objects.FirstOrDefault(o => o.alive && o.activeInHierarchy && o.name == name);
+            return EngineLoop.activeObjects.FirstOrDefault(o => o.name == name);
         }
 
         // Calls the named method on each script of this object, as the engine does for physics messages.

@@ -62,8 +62,7 @@ namespace UnityEngine {
         internal static readonly List<(Collider, Collider)> ignoredPairs = new List<(Collider, Collider)>();
 
         private static IEnumerable<Collider> Colliders() {
-            return EngineLoop.objects.Where(o => o.alive && o.activeInHierarchy)
-                .SelectMany(o => o.GetComponents<Collider>()).Where(c => c.enabled);
+            return EngineLoop.activeObjects.SelectMany(o => o.GetComponents<Collider>()).Where(c => c.enabled);
         }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius) {
@@ -82,8 +81,9 @@ namespace UnityEngine {
                 float enter = 0, exit = maxDistance;
                 float[] origin = { ray.origin.x, ray.origin.y, ray.origin.z };
                 float[] direction = { ray.direction.x, ray.direction.y, ray.direction.z };
-                float[] min = { box.min.x, box.min.y, box.min.z };
-                float[] max = { box.max.x, box.max.y, box.max.z };
+                Vector3 low = box.min, high = box.max;
+                float[] min = { low.x, low.y, low.z };
+                float[] max = { high.x, high.y, high.z };
                 for (int axis = 0; axis < 3 && enter <= exit; axis++) {
                     if (direction[axis] == 0) {
                         if (origin[axis] < min[axis] || origin[axis] > max[axis]) enter = float.MaxValue;
