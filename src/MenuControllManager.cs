@@ -57,10 +57,11 @@ public class MenuControllManager : MonoBehaviour {
                     // hit point.
                     if (hit.transform.tag == "Button") { //---Button detection for OnClick items..
                         activateTimeLeft += Time.deltaTime;
-                        // Pointing at a button longer than 2 seconds clicks it, and keeps clicking
-                        // every frame afterwards while still pointing.
+                        // Pointing at a button longer than 2 seconds clicks it once; the timer counts
+                        // again only after the ray has hit nothing.
                         if (activateTimeLeft > timeToActicateButton) {
                             ExecuteEvents.Execute(hit.transform.gameObject, pointer, ExecuteEvents.pointerClickHandler);
+                            activateTimeLeft = float.NegativeInfinity;
                         }
 
                         ExecuteEvents.Execute(hit.transform.gameObject, pointer, ExecuteEvents.pointerEnterHandler);
@@ -108,6 +109,7 @@ public class MenuControllManager : MonoBehaviour {
                         // Same dwell rule as the left hand, using its own timer.
                         if (activateTimeRight > timeToActicateButton) {
                             ExecuteEvents.Execute(hit.transform.gameObject, pointer, ExecuteEvents.pointerClickHandler);
+                            activateTimeRight = float.NegativeInfinity;
                         }
 
                         ExecuteEvents.Execute(hit.transform.gameObject, pointer, ExecuteEvents.pointerEnterHandler);

@@ -98,7 +98,9 @@ public class SceneTests : EngineTest {
         Run(1.9f);
         Assert.Equal(2, clicks);
         Run(0.2f);
-        Assert.True(clicks > 4);
+        Assert.Equal(4, clicks);
+        Run(1);
+        Assert.Equal(4, clicks);
 
         OVRInput.SetTouch(OVRInput.Touch.SecondaryIndexTrigger, true);
         target.SetActive(false);
