@@ -80,6 +80,7 @@ public class SteeringWheelController : MonoBehaviour
         Debug.Log("Reset Wheel");
         steeringWheelGrabbed = false;
         hand = null;
+        angleInDeg = 0;
         transform.position = startPosition;
         transform.rotation = startRotation;
     }

@@ -211,5 +211,9 @@ public class DrivingTests : EngineTest {
 
         wheel.ResetSteeringWheel();
         Assert.Equal(0, wheel.transform.eulerAngles.z, 3);
+        wheel.GrabSteeringWheel(hand);
+        Run(2 / 60f);
+        Assert.Equal(0, wheel.transform.eulerAngles.z, 3);
+        Assert.Equal(0, front.leftWheel.steerAngle, 3);
     }
 }
