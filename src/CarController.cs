@@ -23,6 +23,7 @@ public class CarController : MonoBehaviour {
     private float currentSteeringAngle; // current steering angle of the wheels
     private bool motorRunning = false;
     private bool interruptStart = false;
+    private IEnumerator motorStartRoutine;
 
     //---Respawn variables
     private Vector3 startPosition;
@@ -104,7 +105,8 @@ public class CarController : MonoBehaviour {
 
     public void StartMotor() {
         interruptStart = false;
-        StartCoroutine(MotorStartRoutine());
+        motorStartRoutine = MotorStartRoutine();
+        StartCoroutine(motorStartRoutine);
     }
 
     /// <summary>
@@ -175,7 +177,7 @@ public class CarController : MonoBehaviour {
             audioSource.Play();
         } else if (audioSource.clip == sfxMotorStart && audioSource.isPlaying) {
             interruptStart = true;
-            StopCoroutine(MotorStartRoutine());
+            if (motorStartRoutine != null) StopCoroutine(motorStartRoutine);
         }
 
         motorRunning = false;
