@@ -36,7 +36,7 @@ public class SceneController : MonoBehaviour {
     }
 
     public void LoadLevel(string name) { //---Loads default fade time of 2 seconds
-        LoadLevel(name, 2f);
+        LoadLevel(name, loadDelay);
     }
 
     public void LoadLevel(string name, float fadeTime) {

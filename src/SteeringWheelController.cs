@@ -57,8 +57,7 @@ public class SteeringWheelController : MonoBehaviour
     {
         Vector3 offset = steeringWheelBase.transform.InverseTransformPoint(hand.transform.position);
 
-        float angle = Mathf.Atan2(offset.y, offset.x) * Mathf.Rad2Deg;
-        return angle;
+        return Mathf.Atan2(offset.y, offset.x) * Mathf.Rad2Deg;
     }
 
     public void GrabSteeringWheel(GameObject hand)
