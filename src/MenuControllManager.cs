@@ -17,7 +17,7 @@ public class MenuControllManager : MonoBehaviour {
 
     public Vector3 fingerOffset = Vector3.zero;
     public float maxRayLength = 100f;
-    private float timeToActicateButton = 2f;
+    private float timeToActivateButton = 2f;
 
 
     private void Start() {
@@ -59,7 +59,7 @@ public class MenuControllManager : MonoBehaviour {
                         activateTimeLeft += Time.deltaTime;
                         // Pointing at a button longer than 2 seconds clicks it once; the timer counts
                         // again only after the ray has hit nothing.
-                        if (activateTimeLeft > timeToActicateButton) {
+                        if (activateTimeLeft > timeToActivateButton) {
                             ExecuteEvents.Execute(hit.transform.gameObject, pointer, ExecuteEvents.pointerClickHandler);
                             activateTimeLeft = float.NegativeInfinity;
                         }
@@ -107,7 +107,7 @@ public class MenuControllManager : MonoBehaviour {
                     if (hit.transform.tag == "Button") { //---Button detection for OnClick items..
                         activateTimeRight += Time.deltaTime;
                         // Same dwell rule as the left hand, using its own timer.
-                        if (activateTimeRight > timeToActicateButton) {
+                        if (activateTimeRight > timeToActivateButton) {
                             ExecuteEvents.Execute(hit.transform.gameObject, pointer, ExecuteEvents.pointerClickHandler);
                             activateTimeRight = float.NegativeInfinity;
                         }

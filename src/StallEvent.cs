@@ -38,13 +38,13 @@ public class StallEvent : MonoBehaviour
         // Matched by object name, so renaming the chassis object stops the whole sequence.
         if (other.gameObject.name == "Chassis")
         {
-            string scenenName = SceneManager.GetActiveScene().name;
+            string sceneName = SceneManager.GetActiveScene().name;
 
             // Close train barrier
-            StartCoroutine(CloseBarrierRoutine(scenenName));
+            StartCoroutine(CloseBarrierRoutine(sceneName));
             
             // Touchpad scene introduction
-            if (scenenName == "TPI")
+            if (sceneName == "TPI")
             {
                 // Holds off any pending car-win load while the chassis is back inside; only
                 // OnTriggerExit clears it.
@@ -58,14 +58,14 @@ public class StallEvent : MonoBehaviour
             }
             
             // Touchpad and first person scene
-            else if (scenenName == "TPNI" || scenenName == "FPNI")
+            else if (sceneName == "TPNI" || sceneName == "FPNI")
             {
                 StartCoroutine(StartTrainRoutine());
                 carController.StallMotor();
             }
 
             // FPI scene
-            else if (scenenName == "FPI")
+            else if (sceneName == "FPI")
             {
                 StartCoroutine(StartTrainRoutine());
                 carController.Brake(0.5f);
@@ -79,9 +79,9 @@ public class StallEvent : MonoBehaviour
 
     private void OnTriggerExit(Collider other)
     {
-        string scenenName = SceneManager.GetActiveScene().name;
+        string sceneName = SceneManager.GetActiveScene().name;
 
-        if (scenenName == "TPI" && other.gameObject.name == "Chassis")
+        if (sceneName == "TPI" && other.gameObject.name == "Chassis")
         {
             // A car-win load is only made if the chassis is still outside after winDelayTime (9
             // s); re-entering within that time cancels it.
@@ -92,13 +92,13 @@ public class StallEvent : MonoBehaviour
     }
 
     // Starts the train barrier closing routine
-    private IEnumerator CloseBarrierRoutine(string scenenName)
+    private IEnumerator CloseBarrierRoutine(string sceneName)
     {
         // Wait for a delay
         yield return new WaitForSeconds(barrierDelay);
 
         // Differentiate close/broke barriers to scenes
-        if (scenenName == "FPI")
+        if (sceneName == "FPI")
         {
             // FPI closes only the front barrier, then breaks it.
             barrierController.CloseBarrier("front");
