@@ -44,7 +44,7 @@ public class AICar : MonoBehaviour {
 
         // Throttle scales with distance to the final waypoint: at 10 units with stallDistance 20
         // it is 0.5, and Accelerate clamps anything beyond 20 units to full.
-        float focusDistance = lastWaypointDist / stallDistance;
-        currentCar.Accelerate(focusDistance);
+        float throttle = lastWaypointDist / stallDistance;
+        currentCar.Accelerate(throttle);
     }
 }

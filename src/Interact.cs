@@ -34,25 +34,25 @@ public class Interact : MonoBehaviour {
         // The first pickup found wins and ends the search; controls found earlier in the same loop
         // stay grabbed too.
         foreach (Collider overlappedCollider in colliders) {
-            Pickupable overlappedGameobject = overlappedCollider.GetComponent<Pickupable>();
+            Pickupable overlappedPickup = overlappedCollider.GetComponent<Pickupable>();
 
-            if(overlappedGameobject != null) {
+            if(overlappedPickup != null) {
                 if(overlappedCollider.name == "Train") { //---Stops the tain when the red fuse is picked up
                     overlappedCollider.GetComponent<TrainController>().StopTrain();
                     // Gravity is switched on so the fuse falls once the train is stopped.
-                    overlappedGameobject.GetComponent<Rigidbody>().useGravity = true; //---Turn on gravity on the fuse as the train stops
+                    overlappedPickup.GetComponent<Rigidbody>().useGravity = true; //---Turn on gravity on the fuse as the train stops
                 }
 
                 // The pickup is parented to the hand and its colliders are disabled so it neither
                 // collides with the hand nor moves by physics while held.
-                overlappedGameobject.transform.SetParent(transform);
+                overlappedPickup.transform.SetParent(transform);
                 avatarHandObject.SetActive(false);
-                overlappedGameobject.OnPickup();
-                overlappedGameobject.GetComponent<Rigidbody>().isKinematic = true;
-                foreach(Collider pickupColliders in overlappedGameobject.GetComponents<Collider>()) {
-                    pickupColliders.enabled = false; // Disabling is different from 'isTrigger' - as the latter fires trigger events...
+                overlappedPickup.OnPickup();
+                overlappedPickup.GetComponent<Rigidbody>().isKinematic = true;
+                foreach(Collider pickupCollider in overlappedPickup.GetComponents<Collider>()) {
+                    pickupCollider.enabled = false; // Disabling is different from 'isTrigger' - as the latter fires trigger events...
                 }
-                currentObject = overlappedGameobject;
+                currentObject = overlappedPickup;
                 break;
             }
 
