@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 9-13: the crossing, in level scenes loaded through SceneManager (the host builds the car at the
+// The crossing, in level scenes loaded through SceneManager (the host builds the car at the
 // crossing and the train 30 units off; the stall clip lasts 1 s).
 public class CrossingTests : EngineTest {
     private static Collider Chassis => Find<Collider>("Chassis");

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 1-5: the car and its controls. The host's car: motor 400, steering 30, brake 1000; start clip 3 s,
+// The car and its controls. The host's car: motor 400, steering 30, brake 1000; start clip 3 s,
 // drive 2 s, stall 1 s; front axle steers, back axle is powered.
 public class DrivingTests : EngineTest {
     private readonly CarController car;

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.XR;
 using Xunit;
 
-// Jobs 6-8: the hands and the controllers.
+// The hands and the controllers.
 public class HandTests : EngineTest {
     // A hand with its avatar, as the player's rig holds them.
     private static Interact Hand(string name, float x, float y, float z) {

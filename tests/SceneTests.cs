@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 14-18: scene flow, buttons, countdown, the menu pointer and the platform.
+// Scene flow, buttons, countdown, the menu pointer and the platform.
 public class SceneTests : EngineTest {
     private static SceneController Scenes => Find<SceneController>("SceneManager");
     private static float FadeAlpha => Find<Image>("Player").color.a;
